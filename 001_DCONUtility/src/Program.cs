@@ -1,0 +1,37 @@
+using System;
+using System.Windows.Forms;
+
+namespace DCON_Utility
+{
+    static class Program
+    {
+        /// <summary>
+        /// 應用程式的主要進入點。
+        /// </summary>
+        [MTAThread]
+        private static void Main()
+        {
+            System.Threading.ThreadStart start = new System.Threading.ThreadStart(App1);
+            System.Threading.ThreadStart start2 = new System.Threading.ThreadStart(StartUpMain);
+            System.Threading.Thread thread = new System.Threading.Thread(start);
+            System.Threading.Thread thread2 = new System.Threading.Thread(start2);
+            // Only the splash thread is raised to highest priority so its form gets scheduled
+            // ahead of the main window while both start together.
+            thread.Priority = System.Threading.ThreadPriority.Highest;
+            thread.Start();
+            thread2.Start();
+        }
+        /// <summary>
+        /// Each form runs its own message loop on its own thread, so either can close without
+        /// ending the other.
+        /// </summary>
+        public static void App1()
+        {
+            Application.Run(new frmBMP());
+        }
+        public static void StartUpMain()
+        {
+            Application.Run(new frmMain());
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using LANNOTRA;
+using System;
+using System.Windows.Forms;
+
+namespace LANNOTRA
+{
+    public class TSL : IPlugin
+    {
+        public void Execute(CIO io, bool ifOffline)
+        {
+            try
+            {
+                // Only modules with exactly four digital input channels open frmTSL; any other
+                // count, including zero, opens frmTSLR6.
+                if(io.module.diCh == 4)
+                {
+                    frmTSL lf = new frmTSL(io, ifOffline);
+                    if (lf.ShowDialog() == DialogResult.OK)
+                    {
+                        lf.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                    }
+                    // A form shown with ShowDialog is not disposed on close, so it is disposed
+                    // here.
+                    lf.Dispose();
+                }
+                else
+                {
+                    frmTSLR6 lf = new frmTSLR6(io, ifOffline);
+                    if (lf.ShowDialog() == DialogResult.OK)
+                    {
+                        lf.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                    }
+                    lf.Dispose();
+                } 
+            }
+            catch (Exception ex)
+            {
+                // Failures are reported through EventCenter rather than rethrown.
+                EventCenter.Raise(io.module.ID + "Load Form Failed", ex.Message);
+            }
+        }
+
+
+    }
+}
