@@ -17,6 +17,7 @@ $(PAC_LIB)/%.dll: stubs/pac/pac.c
 
 build: pac
 	dotnet build tests/Tests.csproj
+	dotnet build examples/PacIo/PacIo.csproj
 
 test: build
 	xvfb-run -a dotnet test tests/Tests.csproj --no-build

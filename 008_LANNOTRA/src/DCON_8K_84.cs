@@ -1,6 +1,4 @@
 using System;
-using Automation.BDaq;
-using Automation.DCONUtility;
 using LANNOTRA;
 
 namespace LANNOTRA
@@ -22,8 +20,8 @@ namespace LANNOTRA
             catch (Exception exc)
             {
                 // Any failure while building or showing the window lands here, including a null
-                // module, which would throw again.
-                EventCenter.Raise(io.module.ID + "Load Form Failed", exc.Message);
+                // module, whose missing ID is then left out of the source.
+                EventCenter.Raise(io.module?.ID + "Load Form Failed", exc.Message);
             }
         }
     }
