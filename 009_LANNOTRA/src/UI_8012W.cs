@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Utility;
 using IOModule;
-using Platform;
 using System.Timers;
 
 namespace LANNOTRA
