@@ -1,5 +1,6 @@
 # make test: builds the PAC stand-in, builds everything, runs the tests under Xvfb.
-# make run:  starts the device stand-in with one module of each kind, then the program.
+# make run:  starts the device stand-in with one module of each kind on 127.0.0.1:9500, then the
+#            program; lines typed into the terminal go to the stand-in (e.g. "03 di 5").
 PAC_NAMES = pac_i9017_15 pac_i9014 pac_i9017 pac_i9028 pac_i9172 pac_i8012W
 PAC_LIB = stubs/pac/lib
 export LD_LIBRARY_PATH := $(CURDIR)/$(PAC_LIB):$(LD_LIBRARY_PATH)
@@ -21,3 +22,9 @@ build: pac
 
 test: build
 	xvfb-run -a dotnet test tests/Tests.csproj --no-build
+
+MODULES = 01=DL110 02=iSN301 03=TSL 04=TSLR6 05=8084W 06=CL201WF:2 07=DL120 08=CL212 09=DL10 0A=CL204 0B=DL302 0C=DL302BLE:2
+
+run: build
+	exec 3<&0; mono stubs/DconModule/bin/Debug/net48/DconModule.exe 9500 $(MODULES) <&3 & pid=$$!; \
+	sleep 1; mono 001_DCONUtility/bin/Debug/net48/DCON_Utility.exe; kill $$pid

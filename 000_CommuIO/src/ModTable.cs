@@ -13,39 +13,34 @@ namespace Utility
         public short diCh;
         public short doCh;
         public string plugin;
-        /// <summary>
-        /// True for a PAC slot module, reached through its slot instead of a port.
-        /// </summary>
-        public bool inSlot;
 
-        public ModTable(string name, short aiCh, short diCh, short doCh, string plugin, bool inSlot)
+        public ModTable(string name, short aiCh, short diCh, short doCh, string plugin)
         {
             this.name = name;
             this.aiCh = aiCh;
             this.diCh = diCh;
             this.doCh = doCh;
             this.plugin = plugin;
-            this.inSlot = inSlot;
         }
 
         public static readonly ModTable[] Modules =
         {
-            new ModTable("DL10", 5, 0, 0, "DL_302", false),
-            new ModTable("DL110", 6, 0, 0, "DL_302", false),
-            new ModTable("DL110E", 6, 0, 0, "DL_302", false),
-            new ModTable("DL302", 6, 0, 0, "DL_302", false),
-            new ModTable("CL204", 6, 0, 0, "DL_302", false),
-            new ModTable("CL204E", 6, 0, 0, "DL_302", false),
-            new ModTable("CL212", 6, 0, 0, "DL_302", false),
-            new ModTable("CL201WF", 6, 0, 0, "DL_302", false),
-            new ModTable("DL120", 1, 0, 0, "DL_302", false),
-            new ModTable("DL120E", 1, 0, 0, "DL_302", false),
-            new ModTable("iSN301", 6, 0, 1, "DL_302", false),
-            new ModTable("TSL", 0, 4, 0, "TSL", false),
-            new ModTable("TSLR6", 0, 0, 6, "TSL", false),
-            new ModTable("8084W", 0, 0, 0, "DCON_8K_84", false),
-            new ModTable("8017H", 8, 0, 0, "I8017H", true),
-            new ModTable("8012W", 4, 0, 0, "I8012W", true),
+            new ModTable("DL10", 5, 0, 0, "DL_302"),
+            new ModTable("DL110", 6, 0, 0, "DL_302"),
+            new ModTable("DL110E", 6, 0, 0, "DL_302"),
+            new ModTable("DL302", 6, 0, 0, "DL_302"),
+            new ModTable("CL204", 6, 0, 0, "DL_302"),
+            new ModTable("CL204E", 6, 0, 0, "DL_302"),
+            new ModTable("CL212", 6, 0, 0, "DL_302"),
+            new ModTable("CL201WF", 6, 0, 0, "DL_302"),
+            new ModTable("DL120", 1, 0, 0, "DL_302"),
+            new ModTable("DL120E", 1, 0, 0, "DL_302"),
+            new ModTable("iSN301", 6, 0, 1, "DL_302"),
+            new ModTable("TSL", 0, 4, 0, "TSL"),
+            new ModTable("TSLR6", 0, 0, 6, "TSL"),
+            new ModTable("8084W", 0, 0, 0, "DCON_8K_84"),
+            new ModTable("8017H", 8, 0, 0, "I8017H"),
+            new ModTable("8012W", 4, 0, 0, "I8012W"),
         };
 
         /// <summary>
@@ -57,7 +52,7 @@ namespace Utility
             {
                 if (entry.name == name) return entry;
             }
-            if (name != null && name.IndexOf("BLE") >= 0) return new ModTable(name, 6, 0, 0, "DL_302", false);
+            if (name != null && name.IndexOf("BLE") >= 0) return new ModTable(name, 6, 0, 0, "DL_302");
             return null;
         }
 

@@ -15,15 +15,15 @@ namespace DCON_Utility
             System.Threading.ThreadStart start2 = new System.Threading.ThreadStart(StartUpMain);
             System.Threading.Thread thread = new System.Threading.Thread(start);
             System.Threading.Thread thread2 = new System.Threading.Thread(start2);
-            // Only the splash thread is raised to highest priority so its form gets scheduled
-            // ahead of the main window while both start together.
+            // Only the splash thread is raised to highest priority; the main window's thread
+            // starts once the splash has closed.
             thread.Priority = System.Threading.ThreadPriority.Highest;
             thread.Start();
+            thread.Join();
             thread2.Start();
         }
         /// <summary>
-        /// Each form runs its own message loop on its own thread, so either can close without
-        /// ending the other.
+        /// Each form runs its own message loop on its own thread, one after the other.
         /// </summary>
         public static void App1()
         {

@@ -11,8 +11,6 @@ using WDTCtrl;
 using IOModule;
 using LogCtrl;
 
-using wifiCtrl;
-using pirCtrl;
 using System.ComponentModel;
 using System.Drawing;
 
@@ -54,6 +52,7 @@ namespace LANNOTRA
         private System.Windows.Forms.TextBox txtAIAmbient;
         private System.Windows.Forms.RadioButton rdo1th;
         private System.Windows.Forms.RadioButton rdo1;
+        private System.Windows.Forms.Panel panelStep;
         private System.Windows.Forms.Label lbDegree;
         private System.Windows.Forms.TabPage tbLogger;
         private System.Windows.Forms.TabPage tbEvent;
@@ -239,6 +238,7 @@ namespace LANNOTRA
             this.rdo1 = new System.Windows.Forms.RadioButton();
             this.txtTemperatureOffset = new System.Windows.Forms.TextBox();
             this.rdo1th = new System.Windows.Forms.RadioButton();
+            this.panelStep = new System.Windows.Forms.Panel();
             this.btnTemperatureDown = new System.Windows.Forms.Button();
             this.btnTemperatureUp = new System.Windows.Forms.Button();
             this.lbDew = new System.Windows.Forms.Label();
@@ -605,10 +605,9 @@ namespace LANNOTRA
             this.panel1.Controls.Add(this.lbDegree);
             this.panel1.Controls.Add(this.btnHumidityUp);
             this.panel1.Controls.Add(this.txtAIDew);
-            this.panel1.Controls.Add(this.rdo1);
+            this.panel1.Controls.Add(this.panelStep);
             this.panel1.Controls.Add(this.rdoC);
             this.panel1.Controls.Add(this.txtTemperatureOffset);
-            this.panel1.Controls.Add(this.rdo1th);
             this.panel1.Controls.Add(this.rdoF);
             this.panel1.Controls.Add(this.btnTemperatureDown);
             this.panel1.Controls.Add(this.pictureBox1);
@@ -647,8 +646,14 @@ namespace LANNOTRA
             this.txtAIDew.Size = new System.Drawing.Size(85, 23);
             this.txtAIDew.TabIndex = 8;
 
+            this.panelStep.Controls.Add(this.rdo1);
+            this.panelStep.Controls.Add(this.rdo1th);
+            this.panelStep.Location = new System.Drawing.Point(307, 25);
+            this.panelStep.Name = "panelStep";
+            this.panelStep.Size = new System.Drawing.Size(98, 19);
+
             this.rdo1.Checked = true;
-            this.rdo1.Location = new System.Drawing.Point(307, 25);
+            this.rdo1.Location = new System.Drawing.Point(0, 0);
             this.rdo1.Name = "rdo1";
             this.rdo1.Size = new System.Drawing.Size(44, 19);
             this.rdo1.TabIndex = 5;
@@ -659,7 +664,7 @@ namespace LANNOTRA
             this.txtTemperatureOffset.Size = new System.Drawing.Size(59, 23);
             this.txtTemperatureOffset.TabIndex = 15;
 
-            this.rdo1th.Location = new System.Drawing.Point(357, 25);
+            this.rdo1th.Location = new System.Drawing.Point(50, 0);
             this.rdo1th.Name = "rdo1th";
             this.rdo1th.Size = new System.Drawing.Size(48, 19);
             this.rdo1th.TabIndex = 6;
@@ -1524,8 +1529,8 @@ namespace LANNOTRA
         #region Configuration
 
         /// <summary>
-        /// Writes the settings from the generic configuration control. A non-zero status closes the
-        /// form. On success the cached format is reloaded.
+        /// Writes the settings from the configuration control or the Wi-Fi page. A non-zero status
+        /// closes the form. On success the cached format is reloaded.
         /// </summary>
         private void btnSetting_Click(object sender, System.EventArgs e)
         {
@@ -1533,8 +1538,9 @@ namespace LANNOTRA
             {
                 byte ret = 0;
                 short status = 0;
-                // ioConfig exists only when the protocol is not 2.
-                status = ioConfig.UpdateModuleConfig(ret);
+                // ioConfig exists only when the protocol is not 2; the Wi-Fi page writes its own.
+                if (wifiCtrl != null) status = wifiCtrl.UpdateWiFiConfig();
+                else status = ioConfig.UpdateModuleConfig(ret);
                 if (status != 0)
                 {
                     runFlag = false;
@@ -1616,6 +1622,7 @@ namespace LANNOTRA
 
             rdo1.Checked = true;
             rdoC.Checked = true;
+            lstAbout.Items.Add(assemName + " " + assemVer);
             // Keeps the Set button 30 px from the bottom-right corner of the configuration page.
             btnSetting.Location = new System.Drawing.Point(this.tbConfiguration.Width - this.btnSetting.Width - 30,
                 this.tbConfiguration.Bottom - this.btnSetting.Height - 30);
@@ -1666,6 +1673,7 @@ namespace LANNOTRA
 
         private void SetFormat(object sender, System.EventArgs e)
         {
+            if (ID.IndexOf("iSN301") >= 0) GetAlarmConfig();
         }
         #endregion
 

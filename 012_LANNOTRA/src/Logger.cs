@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using Microsoft.WindowsCE.Forms;
 using Utility;
 
 namespace LANNOTRA
