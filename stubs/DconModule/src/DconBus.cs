@@ -1,5 +1,5 @@
 // Stand-in for DCON I/O modules on an RS-485 bus, reached over TCP: a device simulator that
-// answers the commands of GAPS.md §4 from the state it keeps. It is not the modules' firmware.
+// answers the commands DconDevice.Handle takes below from the state it keeps; not the modules' firmware.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
