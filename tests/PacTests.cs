@@ -131,7 +131,9 @@ namespace Tests
             short count = 0;
             float rate = 0;
             int calls = 0;
-            pac9014.IsrFunction isr = slot =>
+            pac9014.ConfigMagicScan(4, new short[] { 0 }, new short[] { 1 }, 1, 1000, 0, 0, 0, ref rate);
+            // The handler is passed as a lambda that the test keeps no reference to.
+            Assert.Equal((short)ErrorCode.NoError, pac9014.InstallMagicScanISR(4, slot =>
             {
                 short got = 0;
                 if (pac9014.ReadFIFOInISR((short)slot, data, 16, ref got) == 0 && got == 16)
@@ -139,9 +141,8 @@ namespace Tests
                     Interlocked.Increment(ref calls);
                 }
                 pac9014.ClearInt((short)slot);
-            };
-            pac9014.ConfigMagicScan(4, new short[] { 0 }, new short[] { 1 }, 1, 1000, 0, 0, 0, ref rate);
-            Assert.Equal((short)ErrorCode.NoError, pac9014.InstallMagicScanISR(4, isr, 16));
+            }, 16));
+            System.GC.Collect();
             pac9014.StartMagicScan(4);
             for (int i = 0; i < 100 && Volatile.Read(ref calls) < 4; i++)
             {
@@ -151,7 +152,6 @@ namespace Tests
             pac9014.StopMagicScan(4);
             Assert.Equal(4, calls);
             Assert.Equal((short)ErrorCode.FIFO_EMPTY, pac9014.ReadFIFO(4, data, 16, ref count));
-            System.GC.KeepAlive(isr);
         }
 
         [Fact]

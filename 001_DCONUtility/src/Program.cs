@@ -15,6 +15,10 @@ namespace DCON_Utility
             System.Threading.ThreadStart start2 = new System.Threading.ThreadStart(StartUpMain);
             System.Threading.Thread thread = new System.Threading.Thread(start);
             System.Threading.Thread thread2 = new System.Threading.Thread(start2);
+            // Both forms need a single-threaded apartment for dialogs, the clipboard and drag and
+            // drop.
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread2.SetApartmentState(System.Threading.ApartmentState.STA);
             // Only the splash thread is raised to highest priority; the main window's thread
             // starts once the splash has closed.
             thread.Priority = System.Threading.ThreadPriority.Highest;

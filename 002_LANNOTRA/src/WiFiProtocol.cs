@@ -71,12 +71,21 @@ namespace WiFi_Protocol
             return Set(io, ref cmd, "IM", value.ToString());
         }
 
-        public static short GetWifi_AP_ModbusPort(CIO io, ref CmdDebug cmd, ref short value)
+        /// <summary>
+        /// The port, 0..65535; an answer that is no port gives -3 and leaves value as it was.
+        /// </summary>
+        public static short GetWifi_AP_ModbusPort(CIO io, ref CmdDebug cmd, ref ushort value)
         {
-            return Get(io, ref cmd, "MP", ref value);
+            string data = string.Empty;
+            ushort number;
+            short status = Get(io, ref cmd, "MP", ref data);
+            if (status != 0) return status;
+            if (!ushort.TryParse(data, out number)) return -3;
+            value = number;
+            return 0;
         }
 
-        public static short SetWifi_AP_ModbusPort(CIO io, ref CmdDebug cmd, short value)
+        public static short SetWifi_AP_ModbusPort(CIO io, ref CmdDebug cmd, ushort value)
         {
             return Set(io, ref cmd, "MP", value.ToString());
         }

@@ -79,6 +79,7 @@ namespace LANNOTRA
             CmdDebug cmddebug = new CmdDebug("");
             short err;
             short value = 0;
+            ushort port = 0;
             string str1 = string.Empty;
 
             err = WiFiProtocol.GetWiFi_Mode(gIO, ref cmddebug, ref value);
@@ -105,11 +106,10 @@ namespace LANNOTRA
             }
 
             err = WiFiProtocol.GetWifi_AP_Channel(gIO, ref cmddebug, ref value);
-            if (err == 0)
+            if (err == 0 && value >= 1 && value <= cboWifiChannel.Items.Count)
             {
                 // Channel list holds 1..11 at indices 0..10, so the device value is shifted down
-                // by one; a value of 0 or above 11 throws ArgumentOutOfRangeException and stops
-                // every later read.
+                // by one; a channel outside the list leaves the box as it was.
                 cboWifiChannel.SelectedIndex = value - 1;
             }
 
@@ -138,10 +138,10 @@ namespace LANNOTRA
                 cboAddressType.SelectedIndex = value;
             }
 
-            err = WiFiProtocol.GetWifi_AP_ModbusPort(gIO, ref cmddebug, ref value);
+            err = WiFiProtocol.GetWifi_AP_ModbusPort(gIO, ref cmddebug, ref port);
             if (err == 0)
             {
-                txtMTCPPort.Text = value.ToString();
+                txtMTCPPort.Text = port.ToString();
             }
 
             err = WiFiProtocol.GetWifi_AP_DHCPEnStatus(gIO, ref cmddebug, ref value);
@@ -176,61 +176,73 @@ namespace LANNOTRA
         }
 
         /// <summary>
-        /// Writes every field in sequence without stopping on failure. Only the gateway write's
-        /// error code is returned, so an earlier failed write is not reported.
+        /// Writes every field in sequence without stopping on failure, and returns the error code
+        /// of the last write that failed, or 0.
         /// </summary>
         public short UpdateWiFiConfig()
         {
             string str1 = string.Empty;
             short err = -1;
+            short failed = 0;
             short value = 0;
             CmdDebug cmddebug = new CmdDebug("");
+            // Convert.ToUInt16 throws on empty or non-numeric text and above 65535, before any
+            // setting is written.
+            ushort port = Convert.ToUInt16(txtMTCPPort.Text);
 
             // An unselected combo gives -1, which is sent to the device unchanged.
             value = (short)cboAPMode.SelectedIndex;
             err = WiFiProtocol.SetWiFi_Mode(gIO, ref cmddebug, value);
+            if (err != 0) failed = err;
             
             value = (short)cboEncrption.SelectedIndex;
             err = WiFiProtocol.SetWiFi_Security(gIO, ref cmddebug, value);
+            if (err != 0) failed = err;
 
             // Index 0..10 maps back to channel 1..11; with nothing selected, SelectedIndex is -1
             // and this sends 0.
             value = (short)(cboWifiChannel.SelectedIndex + 1);
             err = WiFiProtocol.SetWifi_AP_Channel(gIO, ref cmddebug, value);
+            if (err != 0) failed = err;
 
             value = (short)cboDHCP.SelectedIndex;
             err = WiFiProtocol.SetWifi_AP_DHCPEnStatus(gIO, ref cmddebug, value);
+            if (err != 0) failed = err;
 
             value = (short)cboAddressType.SelectedIndex;
             err = WiFiProtocol.SetWifi_StationIPMode(gIO, ref cmddebug, value);
+            if (err != 0) failed = err;
 
-            // Convert.ToInt16 throws on empty or non-numeric text and overflows above 32767, so
-            // ports 32768..65535 cannot be entered; a throw here leaves the settings before it
-            // already written.
-            value = Convert.ToInt16(txtMTCPPort.Text);
-            err = WiFiProtocol.SetWifi_AP_ModbusPort(gIO, ref cmddebug, value);
+            err = WiFiProtocol.SetWifi_AP_ModbusPort(gIO, ref cmddebug, port);
+            if (err != 0) failed = err;
 
             str1 = txtPWD.Text;
             // The password is written with the encryption index selected now, so it must follow
             // SetWiFi_Security to match the mode just sent.
             err = WiFiProtocol.SetWifi_Password(gIO, ref cmddebug, (short)cboEncrption.SelectedIndex, str1);
+            if (err != 0) failed = err;
 
             str1 = txtSSID.Text;
             err = WiFiProtocol.SetWifi_SSID(gIO, ref cmddebug, str1);
+            if (err != 0) failed = err;
 
             str1 = txtStartIP.Text;
             err = WiFiProtocol.SetWifi_AP_DHCPStartIP(gIO, ref cmddebug, str1);
+            if (err != 0) failed = err;
 
             str1 = txtStaticIP.Text;
             err = WiFiProtocol.SetWifi_AP_StaticIP(gIO, ref cmddebug, str1);
+            if (err != 0) failed = err;
 
             str1 = txtMask.Text;
             err = WiFiProtocol.SetWifi_AP_Mask(gIO, ref cmddebug, str1);
+            if (err != 0) failed = err;
 
             str1 = txtGateway.Text;
             err = WiFiProtocol.SetWifi_AP_Gateway(gIO, ref cmddebug, str1);
+            if (err != 0) failed = err;
 
-            return err;
+            return failed;
         }
 
         #endregion

@@ -120,7 +120,7 @@ namespace pac_i9017_15Net
             Encoding ascii = Encoding.ASCII;
             Encoding unicode = Encoding.Unicode;
             byte[] unicodeBytes = Encoding.Convert(ascii, unicode, b);
-            return unicode.GetString(unicodeBytes, 0, b.Length);
+            return unicode.GetString(unicodeBytes);
         }
 
         public static string Arr2Str(Byte[] buffer)

@@ -440,6 +440,10 @@ namespace pac_i9014Net
         }
 
 
+        // The handler installed on each slot, held here so it is not garbage-collected while the
+        // driver can call it.
+        private static readonly Dictionary<Int16, IsrFunction> installedIsr = new Dictionary<Int16, IsrFunction>();
+
         /// <summary>
         /// Install MagicScan with ISR mode
         /// This function will also configure the MagicScan. 
@@ -452,10 +456,9 @@ namespace pac_i9014Net
         /// <returns>If success, return NoError=0 else return Device Id error</returns>
         public static Int16 InstallMagicScanISR(Int16 slot, IsrFunction isr, Int16 triggerLevel)
         {
-            // The delegate is marshaled to a native function pointer. Only the shown call keeps it
-            // alive, so the caller has to hold its own reference for as long as the handler stays
-            // installed. If the delegate is garbage-collected while installed, the driver calls
-            // through a dead pointer.
+            // The delegate is marshaled to a native function pointer and kept alive in installedIsr
+            // until UnInstallMagicScanISR.
+            installedIsr[slot] = isr;
             return LANNOTRA.pac_i9014_InstallMagicScanISR(slot, isr, triggerLevel);
         }
 
@@ -468,7 +471,9 @@ namespace pac_i9014Net
         public static Int16 UnInstallMagicScanISR(Int16 slot)
         {
             // This returns NoError on success, or SLOT_ERROR (-2) for a bad slot.
-            return LANNOTRA.pac_i9014_UnInstallMagicScanISR(slot);
+            Int16 err = LANNOTRA.pac_i9014_UnInstallMagicScanISR(slot);
+            installedIsr.Remove(slot);
+            return err;
         }
 
         /// <summary>
@@ -491,10 +496,9 @@ namespace pac_i9014Net
         private static string AscArr2Str(byte[] b)
         {
             // Each ASCII byte becomes one UTF-16 code unit, so the converted array is twice as
-            // long as b. Decoding only b.Length bytes keeps the first half of the text. For the
-            // 32-byte date buffer, that is at most 16 characters. Any NUL padding in that span
-            // stays in the string, because nothing trims it.
-            return Encoding.Unicode.GetString(Encoding.Convert(Encoding.ASCII, Encoding.Unicode, b), 0, b.Length);
+            // long as b and is decoded whole: one character per byte. Any NUL padding stays in
+            // the string, because nothing trims it.
+            return Encoding.Unicode.GetString(Encoding.Convert(Encoding.ASCII, Encoding.Unicode, b));
         }
 
         /// <summary>

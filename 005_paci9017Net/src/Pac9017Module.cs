@@ -76,10 +76,9 @@ namespace pac_i9017Net
 
         private static string AscArr2Str(byte[] b)
         {
-            // Converting ASCII to UTF-16 doubles the byte count, so decoding only b.Length bytes
-            // yields the first half of the 32-byte buffer as characters (16 of them), padding
-            // included.
-            return Encoding.Unicode.GetString(Encoding.Convert(Encoding.ASCII, Encoding.Unicode, b), 0, b.Length);
+            // Converting ASCII to UTF-16 doubles the byte count; decoding all of it yields the
+            // 32-byte buffer as 32 characters, padding included.
+            return Encoding.Unicode.GetString(Encoding.Convert(Encoding.ASCII, Encoding.Unicode, b));
         }
 
         public static string Arr2Str(byte[] buffer)

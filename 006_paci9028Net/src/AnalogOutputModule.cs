@@ -187,9 +187,9 @@ namespace pac_i9028Net
         private static String AscArr2Str(byte[] b)
         {
             // The 32-byte buffer is ASCII, one byte per char; after widening to UTF-16 each char
-            // takes two bytes, so decoding only b.Length bytes keeps the first half: 32 bytes give
-            // 16 characters. Bytes after any terminator also appear in the result.
-            return System.Text.Encoding.Unicode.GetString(System.Text.Encoding.Convert(System.Text.Encoding.ASCII, System.Text.Encoding.Unicode, b), 0, b.Length);
+            // takes two bytes, and all of them are decoded: 32 bytes give 32 characters. Bytes
+            // after any terminator also appear in the result.
+            return System.Text.Encoding.Unicode.GetString(System.Text.Encoding.Convert(System.Text.Encoding.ASCII, System.Text.Encoding.Unicode, b));
         }
         public static String Arr2Str(byte[] buffer)
         {

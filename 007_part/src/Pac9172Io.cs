@@ -101,8 +101,8 @@ public class Pac9172Io
 
         public static string LibDate()
         {
-                // Caller-owned 32-byte buffer that the driver fills in place. Only the first 16
-                // characters reach the returned string, as explained in AscArr2Str.
+                // Caller-owned 32-byte buffer that the driver fills in place; AscArr2Str turns it
+                // into 32 characters.
                 byte[] libDate = new byte[32];
                 LANNOTRA.pac_i9172_GetLibDate(libDate);
                 return AscArr2Str(libDate);
@@ -248,12 +248,11 @@ public class Pac9172Io
 
         private static string AscArr2Str(byte[] b)
         {
-                // The ASCII bytes are first widened to UTF-16, two bytes per character, and only
-                // the first b.Length of those bytes are decoded. A 32-byte buffer becomes 64
-                // UTF-16 bytes, and decoding 32 of them yields the first 16 characters. Any NUL
-                // padding inside those 16 characters stays in the string, and bytes above 0x7F
+                // The ASCII bytes are first widened to UTF-16, two bytes per character, and all
+                // of those bytes are decoded. A 32-byte buffer becomes 64 UTF-16 bytes, which
+                // yield 32 characters. Any NUL padding stays in the string, and bytes above 0x7F
                 // come out as '?'.
-                return System.Text.UnicodeEncoding.Unicode.GetString(System.Text.Encoding.Convert(System.Text.Encoding.ASCII, System.Text.Encoding.Unicode, b), 0, b.Length);
+                return System.Text.UnicodeEncoding.Unicode.GetString(System.Text.Encoding.Convert(System.Text.Encoding.ASCII, System.Text.Encoding.Unicode, b));
         }
 
         public static string Arr2Str(byte[] buffer)

@@ -9,13 +9,11 @@ namespace LANNOTRA
         {
             try
             {
-                frmRemote8K84 form1 = new frmRemote8K84(io, ifOffline);
-                if (form1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                using (frmRemote8K84 form1 = new frmRemote8K84(io, ifOffline))
+                {
                     form1.Text = io.module.ID + "====[" + io.module.Firmware + "]";
-
-                // Only reached after ShowDialog returns, so the title set on OK is applied to a
-                // window already closed.
-                form1.Dispose();
+                    form1.ShowDialog();
+                }
             }
             catch (Exception exc)
             {

@@ -16,11 +16,12 @@ namespace LANNOTRA
             {
                 // Each call builds a new dialog around io. The members below reach the module only
                 // through this field, so Execute must run before them.
-                this.fio = new frmI8012W(io);
-                if (this.fio.ShowDialog() == DialogResult.OK)
+                // The form is disposed on every exit, whatever the dialog result.
+                using (this.fio = new frmI8012W(io))
+                {
                     this.fio.Text = io.module.ID + "====Slot[" + io.slotLocate + "]";
-                // The form is disposed on every normal exit, whatever the dialog result.
-                this.fio.Dispose();
+                    this.fio.ShowDialog();
+                }
             }
             catch (Exception ex)
             {

@@ -124,11 +124,11 @@ namespace LANNOTRA
 
         private static string AscArr2Str(byte[] b)
         {
-            // The native call fills ASCII bytes; converting to UTF-16 doubles the byte count, so
-            // decoding only b.Length bytes yields the first 16 characters of a 32-byte buffer. Any
-            // bytes after the terminating zero stay in the result as '\0' characters, so callers
-            // that compare or display the string may need to trim them.
-            return System.Text.Encoding.Unicode.GetString(System.Text.Encoding.Convert(System.Text.Encoding.ASCII, System.Text.Encoding.Unicode, b), 0, b.Length);
+            // The native call fills ASCII bytes; converting to UTF-16 doubles the byte count, and
+            // decoding all of it yields the 32 characters of a 32-byte buffer. Any bytes after
+            // the terminating zero stay in the result as '\0' characters, so callers that compare
+            // or display the string may need to trim them.
+            return System.Text.Encoding.Unicode.GetString(System.Text.Encoding.Convert(System.Text.Encoding.ASCII, System.Text.Encoding.Unicode, b));
         }
 
         public static short FirmwareVersion(short slot)

@@ -10,14 +10,13 @@ namespace LANNOTRA
         {
             try
             {
-                frmI8017H frm = new frmI8017H(io);
-                if (frm.ShowDialog() == DialogResult.OK)
+                // A form shown with ShowDialog is hidden, not disposed, when closed, so the using
+                // block releases it, also when it throws.
+                using (frmI8017H frm = new frmI8017H(io))
                 {
                     frm.Text = io.module.ID + "====Slot[" + io.slotLocate + "]";
+                    frm.ShowDialog();
                 }
-                // A form shown with ShowDialog is hidden, not disposed, when closed, so it must be
-                // released here.
-                frm.Dispose();
             }
             catch (Exception ex)
             {

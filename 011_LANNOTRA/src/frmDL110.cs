@@ -1285,7 +1285,7 @@ namespace LANNOTRA
         /// <summary>
         /// Polling loop. It runs on the UI thread, started from timer1_Tick, and
         /// Application.DoEvents keeps the form responsive between passes. It stops when runFlag is
-        /// cleared or on the first exception.
+        /// cleared or on the first exception, which is shown to the user.
         /// </summary>
         private void RunMonitor()
         {
@@ -1309,9 +1309,10 @@ namespace LANNOTRA
                     }
                     Application.DoEvents();
                 }
-                catch (Exception)
+                catch (Exception exc)
                 {
                     runFlag = false;
+                    EventCenter.Raise(exc.Message, "Exception at RunMonitor");
                 }
             }
         }

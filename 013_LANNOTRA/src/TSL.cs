@@ -14,23 +14,21 @@ namespace LANNOTRA
                 // count, including zero, opens frmTSLR6.
                 if(io.module.diCh == 4)
                 {
-                    frmTSL lf = new frmTSL(io, ifOffline);
-                    if (lf.ShowDialog() == DialogResult.OK)
+                    // A form shown with ShowDialog is not disposed on close, so the using block
+                    // disposes it, also when it throws.
+                    using (frmTSL lf = new frmTSL(io, ifOffline))
                     {
                         lf.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                        lf.ShowDialog();
                     }
-                    // A form shown with ShowDialog is not disposed on close, so it is disposed
-                    // here.
-                    lf.Dispose();
                 }
                 else
                 {
-                    frmTSLR6 lf = new frmTSLR6(io, ifOffline);
-                    if (lf.ShowDialog() == DialogResult.OK)
+                    using (frmTSLR6 lf = new frmTSLR6(io, ifOffline))
                     {
                         lf.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                        lf.ShowDialog();
                     }
-                    lf.Dispose();
                 } 
             }
             catch (Exception ex)
