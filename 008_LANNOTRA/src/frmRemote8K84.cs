@@ -30,7 +30,6 @@ namespace LANNOTRA
             InitializeComponent();
             gIO = io;
             offLine = ifOffline;
-            this.Text = io.module.ID + " [" + io.module.Firmware + "]";
             if (!ifOffline)
             {
                 ReadConfig();

@@ -27,7 +27,6 @@ namespace LANNOTRA
         {
             InitializeComponent();
             gIO = io;
-            this.Text = io.module.ID + " Slot[" + io.slotLocate + "]";
             short err = pac_i8012WNet.Init((short)io.slotLocate);
             if (err != 0)
             {

@@ -27,7 +27,6 @@ namespace LANNOTRA
         {
             InitializeComponent();
             gIO = io;
-            this.Text = io.module.ID + " Slot[" + io.slotLocate + "]";
             short err = Pac9017Module.Init(io.slotLocate);
             if (err != 0)
             {

@@ -27,7 +27,6 @@ namespace LANNOTRA
             InitializeComponent();
             gIO = io;
             chkDI = new CheckBox[] { chkDI0, chkDI1, chkDI2, chkDI3 };
-            this.Text = io.module.ID + " [" + io.module.Firmware + "]";
             timer1.Enabled = !ifOffline;
         }
 

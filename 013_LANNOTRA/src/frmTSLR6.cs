@@ -34,7 +34,6 @@ namespace LANNOTRA
             gIO = io;
             offLine = ifOffline;
             chkDO = new CheckBox[] { chkDO0, chkDO1, chkDO2, chkDO3, chkDO4, chkDO5 };
-            this.Text = io.module.ID + " [" + io.module.Firmware + "]";
             timer1.Enabled = !ifOffline;
         }
 
