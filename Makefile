@@ -27,4 +27,4 @@ MODULES = 01=DL110 02=iSN301 03=TSL 04=TSLR6 05=8084W 06=CL201WF:2 07=DL120 08=C
 
 run: build
 	exec 3<&0; mono stubs/DconModule/bin/Debug/net48/DconModule.exe 9500 $(MODULES) <&3 & pid=$$!; \
-	sleep 1; mono 001_DCONUtility/bin/Debug/net48/DCON_Utility.exe; kill $$pid
+	sleep 1; mono DCON_Utility/bin/Debug/net48/DCON_Utility.exe; kill $$pid

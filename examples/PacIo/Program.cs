@@ -9,7 +9,7 @@ namespace PacIo
 {
     /// <summary>
     /// Runs one short sequence through one PAC wrapper library and prints what came back:
-    /// <c>mono PacIo.exe 9017_15|9014|9017|9028|9172 [slot]</c> (or 003-007).
+    /// <c>mono PacIo.exe 9017_15|9014|9017|9028|9172 [slot]</c>.
     /// </summary>
     internal static class Program
     {
@@ -18,11 +18,11 @@ namespace PacIo
             int slot = args.Length > 1 ? int.Parse(args[1]) : 0;
             switch (args.Length > 0 ? args[0].Replace("pac_i", "") : "")
             {
-                case "003": case "9017_15": Run9017_15(slot); return 0;
-                case "004": case "9014": Run9014((short)slot); return 0;
-                case "005": case "9017": Run9017(slot); return 0;
-                case "006": case "9028": Run9028(slot); return 0;
-                case "007": case "9172": Run9172(slot); return 0;
+                case "9017_15": Run9017_15(slot); return 0;
+                case "9014": Run9014((short)slot); return 0;
+                case "9017": Run9017(slot); return 0;
+                case "9028": Run9028(slot); return 0;
+                case "9172": Run9172(slot); return 0;
             }
             Console.WriteLine("usage: PacIo.exe 9017_15|9014|9017|9028|9172 [slot]");
             return 1;
