@@ -113,8 +113,7 @@ public class Pac9172Io
         {
                 // The returned code is passed back without inspection. Callers must check it
                 // before using the slot with any other call.
-                short returnCode = LANNOTRA.pac_i9172_Init(slot);
-                return returnCode;
+                return LANNOTRA.pac_i9172_Init(slot);
         }
 
 

@@ -75,11 +75,11 @@ namespace pac_i9014Net
         {
             // The native call writes into this buffer, and no length is passed with it. The
             // 32-byte size is the only limit the managed side sets on the date text.
-            byte[] str = new byte[32];
-            LANNOTRA.pac_i9014_GetLibDate(str);
+            byte[] libDate = new byte[32];
+            LANNOTRA.pac_i9014_GetLibDate(libDate);
             // The text is decoded from the fixed 32-byte buffer, not up to a terminator. Trailing
             // padding bytes can therefore show up in the returned string.
-            return AscArr2Str(str);
+            return AscArr2Str(libDate);
         }
 
         /// <summary>

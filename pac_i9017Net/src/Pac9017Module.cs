@@ -95,25 +95,25 @@ namespace pac_i9017Net
         private class LANNOTRA
         {
             private const string lib = "pac_i9017.dll";
-            [DllImport("pac_i9017.dll", EntryPoint="pac_i9017_GetLibVersion")]
+            [DllImport(lib)]
             public static extern short pac_i9017_GetLibVersion();
-            [DllImport("pac_i9017.dll", EntryPoint="pac_i9017_GetLibDate")]
+            [DllImport(lib)]
             public static extern void pac_i9017_GetLibDate(byte[] libDate);
-            [DllImport("pac_i9017.dll", EntryPoint="pac_i9017_GetFirmwareVersion")]
+            [DllImport(lib)]
             public static extern short pac_i9017_GetFirmwareVersion(int slot, ref short firmware);
-            [DllImport("pac_i9017.dll", EntryPoint="pac_i9017_GetSingleEnd")]
+            [DllImport(lib)]
             public static extern short pac_i9017_GetSingleEnd(int slot);
-            [DllImport("pac_i9017.dll", EntryPoint="pac_i9017_SetSingleEnd")]
+            [DllImport(lib)]
             public static extern void pac_i9017_SetSingleEnd(int slot, int selection);
-            [DllImport("pac_i9017.dll", EntryPoint="pac_i9017_ReadGainOffset_Info")]
+            [DllImport(lib)]
             public static extern short pac_i9017_ReadGainOffset_Info(int slot, int gain, ref ushort gainValue, ref short offsetValue);
-            [DllImport("pac_i9017.dll", EntryPoint="pac_i9017_Init")]
+            [DllImport(lib)]
             public static extern short pac_i9017_Init(int slot);
-            [DllImport("pac_i9017.dll", EntryPoint="pac_i9017_SetLED")]
+            [DllImport(lib)]
             public static extern short pac_i9017_SetLED(int slot, uint led);
-            [DllImport("pac_i9017.dll", EntryPoint="pac_i9017_ReadAI")]
+            [DllImport(lib)]
             public static extern short pac_i9017_ReadAI(int slot, int ch, int gain, ref float fValue);
-            [DllImport("pac_i9017.dll", EntryPoint="pac_i9017_ReadAIHex")]
+            [DllImport(lib)]
             public static extern short pac_i9017_ReadAIHex(int slot, int ch, int gain, ref short iValue);
         }
     }

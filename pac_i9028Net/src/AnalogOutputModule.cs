@@ -7,8 +7,7 @@ namespace pac_i9028Net
     public class AnalogOutputModule
     {
         /// <summary>
-        /// The DllImport attributes repeat the library name as a literal instead of using this
-        /// constant, so a rename must update both.
+        /// The native library every DllImport below binds to.
         /// </summary>
         private const String lib = "pac_i9028.dll";
         public static Int16 LibVersion()
@@ -29,11 +28,11 @@ namespace pac_i9028Net
         {
             // Fixed 32-byte buffer; the native call writes into it with no length passed, so the
             // date text must fit in 32 bytes.
-            byte[] lib = new byte[32];
+            byte[] libDate = new byte[32];
             // The call has no return value, so a failure is not reported; the buffer then stays
             // all zero bytes.
-            LANNOTRA.pac_i9028_GetLibDate(lib);
-            return AscArr2Str(lib);
+            LANNOTRA.pac_i9028_GetLibDate(libDate);
+            return AscArr2Str(libDate);
         }
 
         public static Int16 Init(int slot)
@@ -207,63 +206,63 @@ namespace pac_i9028Net
         /// </summary>
         private class LANNOTRA
         {
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_GetLibVersion();
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static void pac_i9028_GetLibDate(byte[] libDate);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_GetFirmwareVersion(int slot, ref Int16 ver);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_Init(int slot);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_GetModuleLastOutputStatus(int slot);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_SetPowerOnEnStatus(int slot, Int16 status);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_GetPowerOnEnStatus(int slot, ref Int16 status);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_WriteAO(int slot, int ch, Int16 gain, float aoData);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static void pac_i9028_ReadAO(int slot, int ch, ref Int16 gain, ref float aoData);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_WritePowerOn_AO(int slot, int ch, Int16 gain, float aoData);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static void pac_i9028_ReadPowerOn_AO(int slot, int ch, ref Int16 gain, ref float aoData);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_WriteSafe_AO(int slot, int ch, Int16 gain, float aoData);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static void pac_i9028_ReadSafe_AO(int slot, int ch, ref Int16 gain, ref float aoData);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_WriteAOHex(int slot, int ch, Int16 gain, Int16 aoHex);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static void pac_i9028_ReadAOHex(int slot, int ch, ref Int16 gain, ref Int16 aoHex);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_WritePowerOnHex_AO(int slot, int ch, Int16 gain, Int16 aoHex);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static void pac_i9028_ReadPowerOnHex_AO(int slot, int ch, ref Int16 gain, ref Int16 aoHex);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_WriteSafeHex_AO(int slot, int ch, Int16 gain, Int16 aoHex);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static void pac_i9028_ReadSafeHex_AO(int slot, int ch, ref Int16 gain, ref Int16 aoHex);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_FRAM_WriteByte(int slot, int block, int address, byte data);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_FRAM_ReadByte(int slot, int block, int address, ref byte data);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_GetModuleWDTStatus(int slot);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_GetModuleWDTConfig(int slot, ref Int16 enStatus, ref uint wdtTimeout, ref Int32 ifWDT_Overwrite);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static Int16 pac_i9028_SetModuleWDTConfig(int slot, Int16 enStatus, uint wdtTimeout, Int32 ifWDT_Overwrite);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static void pac_i9028_ResetModuleWDT(int slot);
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static void pac_i9028_RefreshModuleWDT(int slot);
             /// <summary>
             /// gVal is unsigned and oVal is signed; swapping them would misread the calibration
             /// values.
             /// </summary>
-            [DllImport("pac_i9028.dll")]
+            [DllImport(lib)]
             public extern static void pac_i9028_ReadAO_GainOffset(int slot, int ch, Int16 gain, ref UInt16 gVal, ref Int16 oVal);
         }
     }
