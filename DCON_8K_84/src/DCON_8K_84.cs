@@ -1,5 +1,4 @@
 using System;
-using LANNOTRA;
 
 namespace LANNOTRA
 {
@@ -9,10 +8,10 @@ namespace LANNOTRA
         {
             try
             {
-                using (frmRemote8K84 form1 = new frmRemote8K84(io, ifOffline))
+                using (frmRemote8K84 form = new frmRemote8K84(io, ifOffline))
                 {
-                    form1.Text = io.module.ID + "====[" + io.module.Firmware + "]";
-                    form1.ShowDialog();
+                    form.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                    form.ShowDialog();
                 }
             }
             catch (Exception exc)

@@ -11,25 +11,23 @@ namespace DCON_Utility
         [MTAThread]
         private static void Main()
         {
-            System.Threading.ThreadStart start = new System.Threading.ThreadStart(App1);
-            System.Threading.ThreadStart start2 = new System.Threading.ThreadStart(StartUpMain);
-            System.Threading.Thread thread = new System.Threading.Thread(start);
-            System.Threading.Thread thread2 = new System.Threading.Thread(start2);
+            System.Threading.Thread splashThread = new System.Threading.Thread(StartUpSplash);
+            System.Threading.Thread mainThread = new System.Threading.Thread(StartUpMain);
             // Both forms need a single-threaded apartment for dialogs, the clipboard and drag and
             // drop.
-            thread.SetApartmentState(System.Threading.ApartmentState.STA);
-            thread2.SetApartmentState(System.Threading.ApartmentState.STA);
+            splashThread.SetApartmentState(System.Threading.ApartmentState.STA);
+            mainThread.SetApartmentState(System.Threading.ApartmentState.STA);
             // Only the splash thread is raised to highest priority; the main window's thread
             // starts once the splash has closed.
-            thread.Priority = System.Threading.ThreadPriority.Highest;
-            thread.Start();
-            thread.Join();
-            thread2.Start();
+            splashThread.Priority = System.Threading.ThreadPriority.Highest;
+            splashThread.Start();
+            splashThread.Join();
+            mainThread.Start();
         }
         /// <summary>
         /// Each form runs its own message loop on its own thread, one after the other.
         /// </summary>
-        public static void App1()
+        public static void StartUpSplash()
         {
             Application.Run(new frmBMP());
         }

@@ -133,7 +133,7 @@ namespace LANNOTRA
                 frm_Logger LogFrm = new frm_Logger();
                 // Blocks until the user closes the dialog, so Execute does not return while the
                 // logger is open.
-                DialogResult DR = LogFrm.ShowDialog();
+                LogFrm.ShowDialog();
 
                 // A form shown with ShowDialog is only hidden when it closes, not disposed, so its
                 // window handle and controls are released here; without this call each run of the

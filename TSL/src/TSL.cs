@@ -1,4 +1,3 @@
-using LANNOTRA;
 using System;
 using System.Windows.Forms;
 
@@ -16,18 +15,18 @@ namespace LANNOTRA
                 {
                     // A form shown with ShowDialog is not disposed on close, so the using block
                     // disposes it, also when it throws.
-                    using (frmTSL lf = new frmTSL(io, ifOffline))
+                    using (frmTSL form = new frmTSL(io, ifOffline))
                     {
-                        lf.Text = io.module.ID + "====[" + io.module.Firmware + "]";
-                        lf.ShowDialog();
+                        form.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                        form.ShowDialog();
                     }
                 }
                 else
                 {
-                    using (frmTSLR6 lf = new frmTSLR6(io, ifOffline))
+                    using (frmTSLR6 form = new frmTSLR6(io, ifOffline))
                     {
-                        lf.Text = io.module.ID + "====[" + io.module.Firmware + "]";
-                        lf.ShowDialog();
+                        form.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                        form.ShowDialog();
                     }
                 } 
             }

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Reflection;
 
-using LANNOTRA;
-
 using WiFi_Protocol;
 
 namespace LANNOTRA
@@ -80,7 +78,7 @@ namespace LANNOTRA
             short err;
             short value = 0;
             ushort port = 0;
-            string str1 = string.Empty;
+            string text = string.Empty;
 
             err = WiFiProtocol.GetWiFi_Mode(gIO, ref cmddebug, ref value);
             if (err == 0)
@@ -97,12 +95,12 @@ namespace LANNOTRA
                 }
             }
 
-            // str1 and value are reused across reads; every control update is guarded by the
+            // text and value are reused across reads; every control update is guarded by the
             // read's own error code, so a failed read never copies a stale value.
-            err = WiFiProtocol.GetWifi_SSID(gIO, ref cmddebug, ref str1);
+            err = WiFiProtocol.GetWifi_SSID(gIO, ref cmddebug, ref text);
             if (err == 0)
             {
-                txtSSID.Text = str1;
+                txtSSID.Text = text;
             }
 
             err = WiFiProtocol.GetWifi_AP_Channel(gIO, ref cmddebug, ref value);
@@ -124,10 +122,10 @@ namespace LANNOTRA
                 // is passed so the device returns the matching key.
                 if (value != 0)
                 {
-                    err = WiFiProtocol.GetWifi_Password(gIO, ref cmddebug, value, ref str1);
+                    err = WiFiProtocol.GetWifi_Password(gIO, ref cmddebug, value, ref text);
                     if (err == 0)
                     {
-                        txtPWD.Text = str1;
+                        txtPWD.Text = text;
                     }
                 }
             }
@@ -150,28 +148,28 @@ namespace LANNOTRA
                 cboDHCP.SelectedIndex = value;
             }
 
-            err = WiFiProtocol.GetWifi_AP_DHCPStartIP(gIO, ref cmddebug, ref str1);
+            err = WiFiProtocol.GetWifi_AP_DHCPStartIP(gIO, ref cmddebug, ref text);
             if (err == 0)
             {
-                txtStartIP.Text = str1;
+                txtStartIP.Text = text;
             }
 
-            err = WiFiProtocol.GetWifi_AP_StaticIP(gIO, ref cmddebug, ref str1);
+            err = WiFiProtocol.GetWifi_AP_StaticIP(gIO, ref cmddebug, ref text);
             if (err == 0)
             {
-                txtStaticIP.Text = str1;
+                txtStaticIP.Text = text;
             }
 
-            err = WiFiProtocol.GetWifi_AP_Mask(gIO, ref cmddebug, ref str1);
+            err = WiFiProtocol.GetWifi_AP_Mask(gIO, ref cmddebug, ref text);
             if (err == 0)
             {
-                txtMask.Text = str1;
+                txtMask.Text = text;
             }
 
-            err = WiFiProtocol.GetWifi_AP_Gateway(gIO, ref cmddebug, ref str1);
+            err = WiFiProtocol.GetWifi_AP_Gateway(gIO, ref cmddebug, ref text);
             if (err == 0)
             {
-                txtGateway.Text = str1;
+                txtGateway.Text = text;
             }
         }
 
@@ -181,7 +179,7 @@ namespace LANNOTRA
         /// </summary>
         public short UpdateWiFiConfig()
         {
-            string str1 = string.Empty;
+            string text = string.Empty;
             short err = -1;
             short failed = 0;
             short value = 0;
@@ -216,30 +214,30 @@ namespace LANNOTRA
             err = WiFiProtocol.SetWifi_AP_ModbusPort(gIO, ref cmddebug, port);
             if (err != 0) failed = err;
 
-            str1 = txtPWD.Text;
+            text = txtPWD.Text;
             // The password is written with the encryption index selected now, so it must follow
             // SetWiFi_Security to match the mode just sent.
-            err = WiFiProtocol.SetWifi_Password(gIO, ref cmddebug, (short)cboEncrption.SelectedIndex, str1);
+            err = WiFiProtocol.SetWifi_Password(gIO, ref cmddebug, (short)cboEncrption.SelectedIndex, text);
             if (err != 0) failed = err;
 
-            str1 = txtSSID.Text;
-            err = WiFiProtocol.SetWifi_SSID(gIO, ref cmddebug, str1);
+            text = txtSSID.Text;
+            err = WiFiProtocol.SetWifi_SSID(gIO, ref cmddebug, text);
             if (err != 0) failed = err;
 
-            str1 = txtStartIP.Text;
-            err = WiFiProtocol.SetWifi_AP_DHCPStartIP(gIO, ref cmddebug, str1);
+            text = txtStartIP.Text;
+            err = WiFiProtocol.SetWifi_AP_DHCPStartIP(gIO, ref cmddebug, text);
             if (err != 0) failed = err;
 
-            str1 = txtStaticIP.Text;
-            err = WiFiProtocol.SetWifi_AP_StaticIP(gIO, ref cmddebug, str1);
+            text = txtStaticIP.Text;
+            err = WiFiProtocol.SetWifi_AP_StaticIP(gIO, ref cmddebug, text);
             if (err != 0) failed = err;
 
-            str1 = txtMask.Text;
-            err = WiFiProtocol.SetWifi_AP_Mask(gIO, ref cmddebug, str1);
+            text = txtMask.Text;
+            err = WiFiProtocol.SetWifi_AP_Mask(gIO, ref cmddebug, text);
             if (err != 0) failed = err;
 
-            str1 = txtGateway.Text;
-            err = WiFiProtocol.SetWifi_AP_Gateway(gIO, ref cmddebug, str1);
+            text = txtGateway.Text;
+            err = WiFiProtocol.SetWifi_AP_Gateway(gIO, ref cmddebug, text);
             if (err != 0) failed = err;
 
             return failed;
