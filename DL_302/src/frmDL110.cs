@@ -1261,17 +1261,11 @@ namespace LANNOTRA
         }
 
         /// <summary>
-        /// Refreshes the cached data format from the module settings. The protocol is chosen from
-        /// the remote or local setting but is not used further here.
+        /// Refreshes the cached data format from the module settings.
         /// </summary>
         private void LoadConfig(CIO io)
         {
             gIO = io;
-
-            int protocol = 0;
-
-            if (gIO.isRemote) protocol = gIO.wantSetProtocol;
-            else protocol = gIO.useProtocol;
 
             // Only the low two bits of FF are the data format. For example, FF = 6 gives 6 & 3 =
             // 2.
@@ -1289,13 +1283,11 @@ namespace LANNOTRA
         /// </summary>
         private void RunMonitor()
         {
-            int ThreadErrorCount = 0;
             while (runFlag)
             {
                 try
                 {
                     ReadAI();
-                    ThreadErrorCount = 0;
                     // In offline mode the reads return at once, so a short sleep keeps the loop
                     // from spinning the CPU.
                     if (gIO.isOffline) Thread.Sleep(10);
@@ -1362,17 +1354,17 @@ namespace LANNOTRA
         {
             // ReadAI and ReadAmbientLight return 0 on success. Any other value is treated as a
             // failed read.
-            short computerChID = -1;
+            short result = -1;
             short dataFormat = 0;
-            float tempOffset = 0;
+            float value = 0;
             short status = 0;
-            int tempValue = 0;
+            int lux = 0;
 
             CmdDebug cmdInfo = new CmdDebug("ReadAI");
-            computerChID = AIProtocol.ReadAmbientLight(gIO, ref cmdInfo, ChLuxL, ref tempValue);
-            if (computerChID == 0)
+            result = AIProtocol.ReadAmbientLight(gIO, ref cmdInfo, ChLuxL, ref lux);
+            if (result == 0)
             {
-                txtAIAmbient.Text = tempValue.ToString();
+                txtAIAmbient.Text = lux.ToString();
             }
             else
             {
@@ -1382,13 +1374,13 @@ namespace LANNOTRA
             // DL120 models have no humidity, temperature or dew channels, so only light is read.
             if (ID.IndexOf("DL120") < 0)
             {
-                computerChID = AIProtocol.ReadAI(gIO, ref cmdInfo, ChHumid, dataFormat, 14, ref tempOffset, ref status);
-                if (computerChID == 0)
+                result = AIProtocol.ReadAI(gIO, ref cmdInfo, ChHumid, dataFormat, 14, ref value, ref status);
+                if (result == 0)
                 {
                     // When useProtocol > 0, values arrive scaled by 100. For example, 2345 is
                     // shown as 23.45.
-                    if (gIO.useProtocol > 0) txtAIHumid.Text = Utility.Float2Str(tempOffset / 100, 3, 2);
-                    else txtAIHumid.Text = Utility.Float2Str(tempOffset, 3, 2);
+                    if (gIO.useProtocol > 0) txtAIHumid.Text = Utility.Float2Str(value / 100, 3, 2);
+                    else txtAIHumid.Text = Utility.Float2Str(value, 3, 2);
                 }
                 else
                 {
@@ -1399,22 +1391,22 @@ namespace LANNOTRA
                 // channels are read.
                 if (rdoC.Checked)
                 {
-                    computerChID = AIProtocol.ReadAI(gIO, ref cmdInfo, ChTempC, dataFormat, 14, ref tempOffset, ref status);
-                    if (computerChID == 0)
+                    result = AIProtocol.ReadAI(gIO, ref cmdInfo, ChTempC, dataFormat, 14, ref value, ref status);
+                    if (result == 0)
                     {
-                        if (gIO.useProtocol > 0) txtAITemp.Text = Utility.Float2Str(tempOffset / 100, 3, 2);
-                        else txtAITemp.Text = Utility.Float2Str(tempOffset, 3, 2);
+                        if (gIO.useProtocol > 0) txtAITemp.Text = Utility.Float2Str(value / 100, 3, 2);
+                        else txtAITemp.Text = Utility.Float2Str(value, 3, 2);
                     }
                     else
                     {
                         txtAITemp.Text = "Error";
                     }
 
-                    computerChID = AIProtocol.ReadAI(gIO, ref cmdInfo, ChDewC, dataFormat, 14, ref tempOffset, ref status);
-                    if (computerChID == 0)
+                    result = AIProtocol.ReadAI(gIO, ref cmdInfo, ChDewC, dataFormat, 14, ref value, ref status);
+                    if (result == 0)
                     {
-                        if (gIO.useProtocol > 0) txtAIDew.Text = Utility.Float2Str(tempOffset / 100, 3, 2);
-                        else txtAIDew.Text = Utility.Float2Str(tempOffset, 3, 2);
+                        if (gIO.useProtocol > 0) txtAIDew.Text = Utility.Float2Str(value / 100, 3, 2);
+                        else txtAIDew.Text = Utility.Float2Str(value, 3, 2);
                     }
                     else
                     {
@@ -1423,22 +1415,22 @@ namespace LANNOTRA
                 }
                 else
                 {
-                    computerChID = AIProtocol.ReadAI(gIO, ref cmdInfo, ChTempF, dataFormat, 14, ref tempOffset, ref status);
-                    if (computerChID == 0)
+                    result = AIProtocol.ReadAI(gIO, ref cmdInfo, ChTempF, dataFormat, 14, ref value, ref status);
+                    if (result == 0)
                     {
-                        if (gIO.useProtocol > 0) txtAITemp.Text = Utility.Float2Str(tempOffset / 100, 3, 2);
-                        else txtAITemp.Text = Utility.Float2Str(tempOffset, 3, 2);
+                        if (gIO.useProtocol > 0) txtAITemp.Text = Utility.Float2Str(value / 100, 3, 2);
+                        else txtAITemp.Text = Utility.Float2Str(value, 3, 2);
                     }
                     else
                     {
                         txtAITemp.Text = "Error";
                     }
 
-                    computerChID = AIProtocol.ReadAI(gIO, ref cmdInfo, ChDewF, dataFormat, 14, ref tempOffset, ref status);
-                    if (computerChID == 0)
+                    result = AIProtocol.ReadAI(gIO, ref cmdInfo, ChDewF, dataFormat, 14, ref value, ref status);
+                    if (result == 0)
                     {
-                        if (gIO.useProtocol > 0) txtAIDew.Text = Utility.Float2Str(tempOffset / 100, 3, 2);
-                        else txtAIDew.Text = Utility.Float2Str(tempOffset, 3, 2);
+                        if (gIO.useProtocol > 0) txtAIDew.Text = Utility.Float2Str(value / 100, 3, 2);
+                        else txtAIDew.Text = Utility.Float2Str(value, 3, 2);
                     }
                     else
                     {
@@ -2011,11 +2003,9 @@ namespace LANNOTRA
                     {
                         Int16 ch = Convert.ToInt16(((CheckBox)sender).Tag.ToString());
                         short status = 0;
-                        CmdDebug cmdInfo = new CmdDebug("");
+                        CmdDebug cmdInfo = new CmdDebug("AI_DOOutput");
 
-                        cmdInfo = new CmdDebug("AI_DOOutput");
-
-                        short powerOnValue = 0;
+                        short doValue = 0;
 
                         if (cKDO[ch].Checked) doBit[ch] = 1;
                         else doBit[ch] = 0;
@@ -2025,8 +2015,8 @@ namespace LANNOTRA
                         if (gIO.useProtocol > 0) status = AIProtocol.SetAI_DOOutput(gIO, ref cmdInfo, ch, doBit[ch]);
                         else
                         {
-                            for (int i = 0; i < DOCh; i++) powerOnValue += (short)(doBit[i] << i);
-                            status = AIProtocol.SetAI_DOOutput(gIO, ref cmdInfo, -1, powerOnValue);
+                            for (int i = 0; i < DOCh; i++) doValue += (short)(doBit[i] << i);
+                            status = AIProtocol.SetAI_DOOutput(gIO, ref cmdInfo, -1, doValue);
                         }
                     }
                 }
@@ -2444,9 +2434,6 @@ namespace LANNOTRA
             short enMask = -1;
             short useFormat = 0;
             short logicType = 0;
-
-            short H_count = 0;
-            short L_count = 0;
 
             // The arrays are sized by AICh and indexed by channel number, so every channel used
             // below must be less than AICh.
